@@ -120,6 +120,8 @@ public class CUGUIManager : MonoBehaviour {
             "Scene", 
             SceneState.UnLoad
         );
+        scene.listPanel.Add(new CUGUIBase("DefaultPanel", UGUIState.OnEnter));
+        listUGUIScene.Add(scene);
 
         ConfigScene(defaultSceneName);
 	}
@@ -487,13 +489,14 @@ public class CUGUIManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Popups queue and run one at a time in order; an unknown name queues null and breaks
-	/// UpdatePopup.
+	/// Popups queue and run one at a time in order; an unknown name is logged by CreatePopup and
+	/// not queued.
 	/// </summary>
 	public CUGUIBase ShowPopup (string popupName)
 	{
 		CUGUIBase popup = CreatePopup (popupName);
-		queuePopup.Enqueue (popup);
+		if (popup != null)
+			queuePopup.Enqueue (popup);
         return popup;
 	}
 
@@ -504,6 +507,8 @@ public class CUGUIManager : MonoBehaviour {
 	public CUGUIBase ShowPopupOnTop(string popupName)
 	{
 		CUGUIBase popup = CreatePopup (popupName);
+		if (popup == null)
+			return null;
 
 		CUGUIBase[] popups = queuePopup.ToArray ();
 		queuePopup.Clear ();

@@ -220,13 +220,13 @@ public class CUGUIScrollView : MonoBehaviour
 
 		if (scrollLayoutType == ScrollLayoutType.Horizontal) 
 		{
-			targetWidth = 0;
+			// Padding counts once: three items of 100 with 10 padding and 5 spacing give
+			// 10 + 3 * 105 - 5 = 320.
+			targetWidth = horizontalView.padding.horizontal;
 			for (int i = 0; i < listItem.Count; i++) 
 			{
 				var item = listItem[i].GetComponent<LayoutElement>();
-				// Padding is added once per item here, so three items of 100 with 10 padding and 5
-				// spacing give 3 * 115 - 5 = 340.
-				targetWidth += horizontalView.padding.horizontal + item.minWidth + horizontalView.spacing;
+				targetWidth += item.minWidth + horizontalView.spacing;
 			}
 
 			if (listItem.Count > 0)
@@ -251,11 +251,11 @@ public class CUGUIScrollView : MonoBehaviour
 
         if (scrollLayoutType == ScrollLayoutType.Vertical)
         {
-			targetHeight = 0;
+			targetHeight = verticalView.padding.vertical;
 			for (int i = 0; i < listItem.Count; i++) 
 			{
 				var item = listItem[i].GetComponent<LayoutElement>();
-				targetHeight += verticalView.padding.vertical + item.minHeight + verticalView.spacing;
+				targetHeight += item.minHeight + verticalView.spacing;
 			}
 
 			if (listItem.Count > 0)
