@@ -104,9 +104,6 @@ namespace UnityEngine
         public const float Rad2Deg = (float)(180 / Math.PI);
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Math.Clamp(t, 0f, 1f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
         /// <summary>Steps the angle toward target by at most maxDelta degrees, the short way round.</summary>
         public static float MoveTowardsAngle(float current, float target, float maxDelta)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, not Unity itself: the UI components that the project's UI scripts
-// read and set, and the EventSystem. Nothing is drawn.
+// read and set, and the EventSystem; and for the VR SDK's ControllerState. Nothing is drawn.
 using System;
 using UnityEngine.UI;
 
