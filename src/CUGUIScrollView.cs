@@ -234,8 +234,8 @@ public class CUGUIScrollView : MonoBehaviour
 				targetWidth -= horizontalView.spacing;
 			}
 
-			// Growing both edges by half the overflow keeps content centred on the viewport: 340
-			// wide in a 300 viewport gives -20 and +20.
+			// Growing both edges by half the overflow keeps content centred on the viewport: 320
+			// wide in a 300 viewport gives -10 and +10.
 			offsetMin = new Vector2(-(targetWidth - width) / 2, 0);
 			offsetMax = new Vector2((targetWidth - width) / 2, 0);
 
