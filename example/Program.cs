@@ -30,8 +30,8 @@ public static class Program
             {
                 string[] pair = word.Split('=');
                 if (int.TryParse(word, out int n)) frames = n;
-                else if (pair[0] == "Look") look = float.Parse(pair[1]);
-                else if (pair.Length == 2) axes[pair[0]] = float.Parse(pair[1]);
+                else if (pair[0] == "Look") look = float.Parse(pair[1], System.Globalization.CultureInfo.InvariantCulture);
+                else if (pair.Length == 2) axes[pair[0]] = float.Parse(pair[1], System.Globalization.CultureInfo.InvariantCulture);
                 else held.Add(word);
             }
             EngineHost.SetInput(held, axes);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class CParticleUtility
 {
@@ -25,10 +26,10 @@ public class CParticleUtility
 					string[] offset = cells[5].Split(',');
 					CParticleInfo info = new CParticleInfo();
 					info.isLoop = bool.Parse(cells[1]);
-					info.duration = float.Parse(cells[2]);
+					info.duration = float.Parse(cells[2], CultureInfo.InvariantCulture);
 					info.nextParticle = cells[3];
 					info.isRotate = bool.Parse(cells[4]);
-					info.offsetPosition = new Vector3(float.Parse(offset[0]), float.Parse(offset[1]), float.Parse(offset[2]));
+					info.offsetPosition = new Vector3(float.Parse(offset[0], CultureInfo.InvariantCulture), float.Parse(offset[1], CultureInfo.InvariantCulture), float.Parse(offset[2], CultureInfo.InvariantCulture));
 					particleInfos[cells[0]] = info;
 				}
 			}

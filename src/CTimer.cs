@@ -62,8 +62,9 @@ public class CTimer
     {
         if(totalTime != 0)
         {
-            // Fraction elapsed: 10 total with 2.5 left gives 0.75; no countdown set returns 1.
-            return 1 - (time / totalTime);
+            // Fraction elapsed: 10 total with 2.5 left gives 0.75; no countdown set, or a finished
+            // one, returns 1.
+            return 1 - (System.Math.Max(time, 0) / totalTime);
         }
         return 1.0f;
     }

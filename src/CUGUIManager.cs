@@ -161,7 +161,8 @@ public class CUGUIManager : MonoBehaviour {
         float thresholdInCentimeters = 0.5f;  
 
         // Get the EventSystem. This can be cached for efficiency.
-        EventSystem system = GameObject.Find("EventSystem").GetComponent<EventSystem>();
+        GameObject eventSystem = GameObject.Find("EventSystem");
+        EventSystem system = eventSystem != null ? eventSystem.GetComponent<EventSystem>() : null;
 
         // No dpi reported
         if (Screen.dpi <= 0)
@@ -519,7 +520,8 @@ public class CUGUIManager : MonoBehaviour {
 		}
 
 		// Last sibling draws on top of the other children of the same parent.
-		popup.parentPanel.transform.SetAsLastSibling ();
+		if (popup.parentPanel != null)
+			popup.parentPanel.transform.SetAsLastSibling ();
         return popup;
 	}
 

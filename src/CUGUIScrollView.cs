@@ -278,16 +278,16 @@ public class CUGUIScrollView : MonoBehaviour
 	}
 
     /// <summary>
-    /// Eases the normalized position from its current value to target over time seconds; time must
-    /// be above zero.
+    /// Eases the horizontal or vertical normalized position from its current value to target over
+    /// time seconds; time must be above zero.
     /// </summary>
-    private IEnumerator MoveToTarget(float time, float target)
+    private IEnumerator MoveToTarget(float time, float target, bool horizontal)
     {
         float i = 0;
         float rate = 1 / time;
         float startPosition;
 
-        if(scroll.horizontal == true)
+        if(horizontal)
         {
             startPosition = scroll.horizontalNormalizedPosition;
         }
@@ -300,7 +300,7 @@ public class CUGUIScrollView : MonoBehaviour
         {
             i += rate * Time.deltaTime;
 
-            if(scroll.horizontal == true)
+            if(horizontal)
             {
                 scroll.horizontalNormalizedPosition = Mathf.Lerp(startPosition, target, i);
             }
@@ -321,29 +321,29 @@ public class CUGUIScrollView : MonoBehaviour
     {
         if (scroll.horizontal == true)
         {
-            StartCoroutine(MoveToTarget(moveTime, 0.0f));
+            StartCoroutine(MoveToTarget(moveTime, 0.0f, true));
         }
         if (scroll.vertical == true)
         {
-            StartCoroutine(MoveToTarget(moveTime, 1.0f));
+            StartCoroutine(MoveToTarget(moveTime, 1.0f, false));
         }
     }
 
     public void MoveToMid()
     {
-		StartCoroutine(MoveToTarget(moveTime, 0.5f));
+		StartCoroutine(MoveToTarget(moveTime, 0.5f, scroll.horizontal));
     }
 
     public void MoveToEnd()
     {
         if (scroll.horizontal == true)
         {
-            StartCoroutine(MoveToTarget(moveTime, 1.0f));
+            StartCoroutine(MoveToTarget(moveTime, 1.0f, true));
         }
 
         if (scroll.vertical == true)
         {
-            StartCoroutine(MoveToTarget(moveTime, 0.0f));
+            StartCoroutine(MoveToTarget(moveTime, 0.0f, false));
         }
     }
 

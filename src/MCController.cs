@@ -119,7 +119,7 @@ public class MCController : MonoBehaviour
 		}
 
 		if (status != Status.End) {
-			if (Input.GetKeyDown(KeyCode.Q) || Input.GetButton("Cross")) {
+			if (Input.GetKeyDown(KeyCode.Q) || Input.GetButtonDown("Cross")) {
 				if (status == Status.Start)
 					status = Status.Playing;
 
@@ -235,7 +235,8 @@ public class MCController : MonoBehaviour
 		// it.
 		if (CurHP <= 4) {
 			if (FX02 != null && !FX02.activeSelf) {				
-				FX01.SetActive(false);
+				if (FX01 != null)
+					FX01.SetActive(false);
 				FX02.SetActive(false);
 				FX02.SetActive(true);
 			}

@@ -24,7 +24,7 @@ public class SpawnEnemy : MonoBehaviour {
 				if (enemys[i].name.Contains("-")) {
 					string[] strs = enemys[i].name.Split('-');
 					// float.Parse throws if the text after the first dash isn't a number.
-					enemyManager.SpawnEnemyAfterSecond(strs[0], enemys[i].transform.position, float.Parse(strs[1]));
+					enemyManager.SpawnEnemyAfterSecond(strs[0], enemys[i].transform.position, float.Parse(strs[1], System.Globalization.CultureInfo.InvariantCulture));
 				}
 				else {
 					enemyManager.SpawnEnemy(enemys[i].name, enemys[i].transform.position);

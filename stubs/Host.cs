@@ -109,6 +109,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return GetKey(key) && !last.Contains(key.ToString()); }
         public static bool GetMouseButton(int button) { return held.Contains("Mouse" + button); }
         public static bool GetButton(string buttonName) { return held.Contains(buttonName); }
+        public static bool GetButtonDown(string buttonName) { return GetButton(buttonName) && !last.Contains(buttonName); }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
     }
 

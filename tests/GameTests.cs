@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -191,6 +192,9 @@ public class GameTests : EngineTest
     {
         GameObject zone = GameObject.Find("SpawnZone");
         Vector3 skeletonAt = GameObject.Find("Skeleton").transform.position;
+        GameObject.Find("Rhino-2").name = "Rhino-1.5";
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Stick(0, 1);
         Frames(55);
         Assert.False(zone.activeSelf);
@@ -199,6 +203,7 @@ public class GameTests : EngineTest
         Assert.Equal(skeletonAt.x, enemies[0].transform.position.x, 1);
         Stick(0, 0);
         Frames(62);
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemy").Length);
     }
 }

@@ -99,6 +99,7 @@ public class PoolTests : EngineTest
         Assert.True(timer.IsDone());
         Assert.True(timer.IsJustDone());
         Assert.False(timer.IsJustDone());
+        Assert.Equal(1f, timer.GetPercent());
 
         timer.SetCountDown(0);
         Assert.True(timer.IsJustDone());

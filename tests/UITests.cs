@@ -101,6 +101,9 @@ public class UITests : EngineTest
         Assert.False(manager.IsUITouched());
         EventSystem.current.pointerOverGameObject = true;
         Assert.True(manager.IsUITouched());
+
+        EventSystem.current.gameObject.name = "Events";
+        manager.SetDragThresholdByResolution();
     }
 
     [Fact]
@@ -145,15 +148,16 @@ public class UITests : EngineTest
         Assert.Equal(2, view.Count);
         Assert.Same(first, CPoolerManager.Instance.UseUGUI(Vector3.zero, "Item"));
 
-        view.scroll.vertical = false;
         Frames(1);
         view.MoveToEnd();
         Frames(2);
         Assert.InRange(view.scroll.horizontalNormalizedPosition, 0.2f, 0.8f);
         Frames(4);
         Assert.Equal(1f, view.scroll.horizontalNormalizedPosition);
+        Assert.Equal(0f, view.scroll.verticalNormalizedPosition);
         view.MoveToStartInstance();
         Assert.Equal(0f, view.scroll.horizontalNormalizedPosition);
+        Assert.Equal(1f, view.scroll.verticalNormalizedPosition);
     }
 
     [Fact]
