@@ -160,7 +160,7 @@ public class CUGUIScrollView : MonoBehaviour
         Vector2 offsetMin;
         Vector2 offsetMax;
         // Hidden grid children are turned on and canvases rebuilt first so the grid counts them.
-        if ((int)scrollLayoutType == (int)ScrollLayoutType.Grid)
+        if (scrollLayoutType == ScrollLayoutType.Grid)
         {
 			if(autoActive == true)
 			{
