@@ -57,7 +57,7 @@ public class CPoolerParticle : CPooler {
 			// catch logs the id and returns null.
 			GameObject goPref = Instantiate(Resources.Load("Prefabs/Particles/" + idPooler)) as GameObject;
 			goPref.SetActive (false);
-			goPref.name = idPooler.ToString ();
+			goPref.name = idPooler;
 			goPref.transform.SetParent (rootPoolerOccupied.transform, false);
 			// Prefabs without the component get one, so Return and UseParticle can find it.
 			if (goPref.GetComponent<CPoolerObjectParticle> () == null) {

@@ -55,7 +55,7 @@ public class CPoolerUGUI : CPooler
 			// logs the id and returns null.
 			GameObject goPref = Instantiate(Resources.Load("Prefabs/UGUI/" + idPooler)) as GameObject;
 			goPref.SetActive (false);
-			goPref.name = idPooler.ToString ();
+			goPref.name = idPooler;
 			// A new instance counts as in use at once, so it goes under the occupied root and into
 			// the occupied list.
 			goPref.transform.SetParent (rootPoolerOccupied.transform, false);
