@@ -441,16 +441,16 @@ public class CUGUIManager : MonoBehaviour {
     /// Discards entries above the named panel and pops that one too; with no match the whole
     /// history is emptied and the name is returned unchanged.
     /// </summary>
-    public string PopFlowTo(string uguiBase)
+    public string PopFlowTo(string panelName)
     {
         while (true)
         {
             if (stackFlow.Count == 0)
             {
-                return uguiBase;
+                return panelName;
             }
 
-            if (stackFlow.Peek().name == uguiBase)
+            if (stackFlow.Peek().name == panelName)
             {
                 return stackFlow.Pop().name;
             }
@@ -459,12 +459,12 @@ public class CUGUIManager : MonoBehaviour {
         }
     }
 
-    public bool CheckFlowExist(string uguiBase)
+    public bool CheckFlowExist(string panelName)
     {
         CUGUIBase[] panels = stackFlow.ToArray();
         for (int i = 0; i < panels.Length; i++)
         {
-            if (panels[i].name == uguiBase)
+            if (panels[i].name == panelName)
             {
                 return true;
             }
